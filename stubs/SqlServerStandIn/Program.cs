@@ -281,7 +281,7 @@ class Session(TcpClient client, string folder)
                     case 0x6F:
                         var date = reader.GetDateTime(i);
                         w.Write((date.Date - Epoch).Days);
-                        w.Write((uint)(date.TimeOfDay.Ticks * 3 / 100000));
+                        w.Write((uint)((date.TimeOfDay.Ticks * 3 + 50000) / 100000));
                         break;
                     case 0x6D:
                         w.Write(reader.GetDouble(i));
