@@ -85,7 +85,6 @@ class Session(TcpClient client, string folder)
             body.Write(part);
         } while ((header[1] & 0x01) == 0);
         buf = body.ToArray();
-        pos = 0;
         return header[0];
     }
 
@@ -187,6 +186,7 @@ class Session(TcpClient client, string folder)
     {
         var reply = new MemoryStream();
         var w = new BinaryWriter(reply);
+        var done = rpc ? 0xFE : 0xFD;
         try
         {
             using var command = db.CreateCommand();
@@ -204,12 +204,12 @@ class Session(TcpClient client, string folder)
                 }
             } while (reader.NextResult());
             var affected = reader.RecordsAffected;
-            Done(w, rpc ? 0xFE : 0xFD, affected < 0 ? 0 : 0x10, 0, affected);
+            Done(w, done, affected < 0 ? 0 : 0x10, 0, affected);
         }
         catch (SqliteException e)
         {
             reply.SetLength(0);
-            Error(w, e.Message, rpc ? 0xFE : 0xFD);
+            Error(w, e.Message, done);
         }
         Send(reply.ToArray());
     }
