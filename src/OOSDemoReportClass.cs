@@ -23,9 +23,12 @@ namespace OOSDBReport
             // A new helper per call, so no connection or state is kept between calls.
             SQLDBHelper DBConfig = new SQLDBHelper(OOSDBConnString.DemoConnectionString);
             string erroPrint = "";
-            // Any error text the helper writes into erroPrint is dropped here; callers only get
-            // the table the helper returns.
+            // Any error text the helper writes into erroPrint is thrown here as an exception.
             oosDataTable = DBConfig.SqlDataQuery(_sql, ref erroPrint);
+            if (erroPrint != "")
+            {
+                throw new Exception(erroPrint);
+            }
             return oosDataTable;
         }
 

@@ -24,10 +24,14 @@ namespace OOSDBReport
         {
             DataTable oosDataTable = new DataTable();
             // A new helper per call on the live connection string; any error text it returns is
-            // not passed on.
+            // thrown as an exception.
             SQLDBHelper DBConfig = new SQLDBHelper(OOSDBConnString.ConnectionString);
             string erroPrint = "";
             oosDataTable = DBConfig.SqlDataQuery(_sql, ref erroPrint);
+            if (erroPrint != "")
+            {
+                throw new Exception(erroPrint);
+            }
             return oosDataTable;
         }
 

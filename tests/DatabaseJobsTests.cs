@@ -38,13 +38,13 @@ INSERT INTO dbo.J_Calendar (ID, CountryCode, Year, Month, Holiday) VALUES
         private readonly OOSReportClass _report = new OOSReportClass();
 
         [Fact]
-        public void GetDBDataBySQL_ReturnsTheRowsOrAnEmptyTable()
+        public void GetDBDataBySQL_ReturnsTheRowsOrThrowsTheError()
         {
             DataTable _dt = _report.GetDBDataBySQL("SELECT PrintShopId, PrintShop FROM dbo.Tbl_PrintShop ORDER BY PrintShopId");
 
             Assert.Equal(new[] { "007", "012" }, _dt.Rows.Cast<DataRow>().Select(r => (string)r["PrintShopId"]));
             Assert.Equal("Dubai Print", _dt.Rows[0]["PrintShop"]);
-            Assert.Equal(0, _report.GetDBDataBySQL("SELECT * FROM dbo.NoSuchTable").Rows.Count);
+            Assert.Contains("NoSuchTable", Assert.Throws<Exception>(() => _report.GetDBDataBySQL("SELECT * FROM dbo.NoSuchTable")).Message);
         }
 
         [Fact]
