@@ -16,8 +16,7 @@ namespace OOSDBReport.Properties {
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
-        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=203.0.113.10;Initial Catalog=OOSDB_Report;User ID=sa;Password=<password>" +
-            "")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=203.0.113.10;Initial Catalog=OOSDB_Report")]
         public string OOSDB_ReportConnectionString {
             get {
                 return ((string)(this["OOSDB_ReportConnectionString"]));
