@@ -98,14 +98,13 @@ namespace OOSDBReport
         {
             if (_dicPSWeekend.ContainsKey(_printshopId))
             {
-                // Entries are not trimmed after the split, so "Friday, Saturday" would fail to
-                // match " Saturday".
+                // Entries are trimmed after the split, so "Friday, Saturday" matches Saturday too.
                 string[] _sa = _dicPSWeekend[_printshopId].Split(',');
                 foreach (string _s in _sa)
                 {
                     // DayOfWeek.ToString() always gives English names, so the stored names must be
                     // English and match case exactly.
-                    if (_day.DayOfWeek.ToString() == _s)
+                    if (_day.DayOfWeek.ToString() == _s.Trim())
                     {
                         return true;
                     }
@@ -175,9 +174,8 @@ ORDER BY ps.PrintShop, ca." + "Year, ca.Month ";
                                 }
 
                                 string _ym = _dr1["Year"].ToString().Trim() + "-" + _m;
-                                // Spaces around the commas are not trimmed, so "1, 2" gives " 2"
-                                // with length 2 and stores a date that never matches.
-                                string[] _sa1 = _dr1["Holiday"].ToString().Trim().Split(',');
+                                // Spaces around the commas are trimmed, so "1, 2" gives "2".
+                                string[] _sa1 = _dr1["Holiday"].ToString().Trim().Split(',').Select(_s => _s.Trim()).ToArray();
                                 foreach (string _s1 in _sa1)
                                 {
                                     string _d = string.Empty;
@@ -265,7 +263,7 @@ Where 1=1 ";
                                 }
 
                                 string _ym = _dr1["Year"].ToString().Trim() + "-" + _m;
-                                string[] _sa1 = _dr1["Holiday"].ToString().Trim().Split(',');
+                                string[] _sa1 = _dr1["Holiday"].ToString().Trim().Split(',').Select(_s => _s.Trim()).ToArray();
                                 foreach (string _s1 in _sa1)
                                 {
                                     string _d = string.Empty;
