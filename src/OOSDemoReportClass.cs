@@ -75,11 +75,11 @@ namespace OOSDBReport
                 string _Dotstr = _inStr.Substring(_traceINdex + 1, _inStr.Length - _traceINdex - 1);
                 for (int j = 0; j < _Dotstr.Length; j++)
                 {
-                    // Adds a comma before every third fraction digit after the first group,
-                    // counting from the dot.
+                    // Fraction digits are copied as they are; an English number has no commas
+                    // after the dot.
                     if (j % 3 == 0 && j != 0)
                     {
-                        _leftDot = _leftDot + "," + _Dotstr.Substring(j, 1);
+                        _leftDot = _leftDot + _Dotstr.Substring(j, 1);
                     }
                     else
                     {
@@ -98,9 +98,9 @@ namespace OOSDBReport
             // Example: "12345" gives "12,345".
             for (int i = 0; i < _traceINdex; i++)
             {
-                if (i % 3 == 0 && i != 0)
+                if (i % 3 == 0 && i != 0 && _inStr.Substring(_traceINdex - i - 1, 1) != "-")
                 {
-                    // A leading '-' counts as a digit here, so "-123" gives "-,123".
+                    // A leading '-' is not a digit and takes no comma, so "-123" stays "-123".
                     _returnStr = _inStr.Substring(_traceINdex - i - 1, 1) + "," + _returnStr;
                 }
                 else
