@@ -139,7 +139,7 @@ namespace OOSDBReport
 SELECT     ps.PrintShopId, ps.PrintShop, ps.oos_country, ca.Year, ca.Month, ca.Holiday
 FROM         Tbl_PrintShop AS ps INNER JOIN
                       J_Calendar AS ca ON ps.oos_country = ca.CountryCode
-ORDER BY ps.PrintShop, ca." + "Year, ca.Month ";
+ORDER BY ps.PrintShop, ca.Year, ca.Month ";
 
                 DataTable dtPSHoliday = this.GetDBDataBySQL(_sql);
 
