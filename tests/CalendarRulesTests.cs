@@ -5,10 +5,9 @@ using Xunit;
 namespace OOSDBReport.Tests
 {
     /// <summary>
-    /// Jobs 6, 8, 9 and 10: the day-off, deadline, working-day and number-format rules, which need
-    /// no database.
+    /// The day-off, deadline, working-day and number-format rules, which need no database.
     /// </summary>
-    public class CalendarJobsTests
+    public class CalendarRulesTests
     {
         private readonly OOSReportClass _report = new OOSReportClass();
         private readonly Dictionary<string, string> _weekends = new Dictionary<string, string> { { "007", "Friday,Saturday" } };

@@ -30,10 +30,10 @@ INSERT INTO dbo.J_Calendar (ID, CountryCode, Year, Month, Holiday) VALUES
     }
 
     /// <summary>
-    /// Jobs 1 to 5, 7 and 11, against the stand-in SQL Server through the connection strings of
-    /// App.config.
+    /// The report classes and the data context, against the stand-in SQL Server through the
+    /// connection strings of App.config.
     /// </summary>
-    public class DatabaseJobsTests : IClassFixture<ReportDatabase>
+    public class ReportDatabaseTests : IClassFixture<ReportDatabase>
     {
         private readonly OOSReportClass _report = new OOSReportClass();
 
