@@ -77,14 +77,7 @@ namespace OOSDBReport
                 {
                     // Fraction digits are copied as they are; an English number has no commas
                     // after the dot.
-                    if (j % 3 == 0 && j != 0)
-                    {
-                        _leftDot = _leftDot + _Dotstr.Substring(j, 1);
-                    }
-                    else
-                    {
-                        _leftDot = _leftDot + _Dotstr.Substring(j, 1);
-                    }
+                    _leftDot = _leftDot + _Dotstr.Substring(j, 1);
 
                 }
                 _leftDot = "." + _leftDot;
